@@ -2,6 +2,11 @@ using UnityEngine;
 
 public static class CampaignData
 {
+	public const int PROLOGUE_CAMPAIGN = 1;
+	public const int PROLOGUE_LEVEL = 0;
+	public const int FIRST_LEVEL = 1;
+	public const int LAST_LEVEL = 18;
+
 	/// <summary>
 	/// Each reward carries bucks plus at most one unlock; unused unlock fields hold Unknown or -1.
 	/// </summary>

@@ -88,7 +88,7 @@ public class Health : MonoBehaviour {
 
 	public void ChangeHealth(float HealthMod) {
 		// Only change health while the level is in progress.
-		if (LevelManager.GetLevelState() != LevelManager.LevelState.IN_PROGRESS) {
+		if (LevelManager.GetLevelState() != LevelManager.LevelState.Active) {
 			return;
 		}
 		// Check for invulnerability.		

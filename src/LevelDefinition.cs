@@ -28,3 +28,9 @@ public class EnemyManagerAutoSpawnData
     public EnemyType                       m_Type;
     public float                            m_Weight;
 }
+
+[Serializable]
+public class LevelDefinition
+{
+    public EnemyManagerData                 m_EnemyManagerData;
+}

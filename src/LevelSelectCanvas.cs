@@ -202,7 +202,7 @@ public class LevelSelectCanvas : MonoBehaviour {
 	}
 
 	public void ClickedIntroButton() {
-		FrontendManager.SwitchToLevel ("Intro", _UseTransition:false);
+		FrontendManager.SwitchToLevel ("Intro", useLoadingScreen:false);
 	}
 
 	public void ClickedDifficultyPanelBtn() {
@@ -545,14 +545,14 @@ public class LevelSelectCanvas : MonoBehaviour {
 		CampaignData.Reward reward = CampaignData.GetReward(pd.SelectedCampaignGet(), pd.SelectedLevelGet());
 		if(reward != null) {
 			//Structure
-			if(reward.m_StructureUnlock != StructureType.Null) {
+			if(reward.m_StructureUnlock != StructureType.Unknown) {
 				if(!pd.StructureIsUnlocked(reward.m_StructureUnlock)) {
 					icon = FrontendManager.GetIcon (reward.m_StructureUnlock.ToString ());
 					name = TextDataManager.GetStructureNameText(reward.m_StructureUnlock);
 				}
 			}
 			//Station ability
-			else if(reward.m_StationAbilityUnlock != StationAbilityID.NULL) {
+			else if(reward.m_StationAbilityUnlock != StationAbilityType.Unknown) {
 				if(!pd.StationAbilityIsUnlocked(reward.m_StationAbilityUnlock)) {
 					icon = FrontendManager.GetIcon (reward.m_StationAbilityUnlock.ToString ());
 					name = TextDataManager.GetStationAbilityNameText(reward.m_StationAbilityUnlock);

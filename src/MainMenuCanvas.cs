@@ -65,7 +65,7 @@ public class MainMenuCanvas : MonoBehaviour {
 		PersistentData pd = PersistentDataManager.GetData();
 		//If its the first time, start with the intro
 		if(!pd.CampaignLevelIsComplete(CampaignData.PROLOGUE_CAMPAIGN, CampaignData.PROLOGUE_LEVEL, (int)Difficulty.Easy)) {
-			FrontendManager.SwitchToLevel("Intro", _UseTransition:false);
+			FrontendManager.SwitchToLevel("Intro", useLoadingScreen:false);
 		}
 		//Otherwise take the player to the level select
 		else {

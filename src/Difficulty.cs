@@ -1,0 +1,8 @@
+public enum Difficulty
+{
+	Easy,
+	Normal,
+	Hard,
+	Psycho,
+	NumDifficulties
+}

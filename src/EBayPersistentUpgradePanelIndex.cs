@@ -1,0 +1,6 @@
+public enum EBayPersistentUpgradePanelIndex
+{
+	Upgrade0,
+	Upgrade1,
+	Max
+}

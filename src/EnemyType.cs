@@ -1,0 +1,8 @@
+public enum EnemyType
+{
+	NONE,
+	Fighter,
+	Bomber,
+	Cloaker,
+	Frigate
+}

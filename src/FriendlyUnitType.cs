@@ -1,0 +1,4 @@
+public enum FriendlyUnitType
+{
+	Fighter
+}

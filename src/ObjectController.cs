@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ObjectController : MonoBehaviour
+{
+	public virtual void Kill()
+	{
+		Destroy( gameObject );
+	}
+}

@@ -1,0 +1,5 @@
+public enum PersistentUpgradeType
+{
+	FighterHealth,
+	FighterDamage
+}

@@ -1,0 +1,5 @@
+public enum StationAbilityType
+{
+	Unknown,
+	Nova
+}
