@@ -8,7 +8,7 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 
-public static class Program
+public static class GameServer
 {
 	public static readonly List<string> DeviceTokens = new List<string>();
 
