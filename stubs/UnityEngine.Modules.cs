@@ -46,7 +46,13 @@ namespace UnityEngine
 	{
 		static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
 
-		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
+		/// <summary>As Unity's serializer, leaves no array, list or string field null.</summary>
+		public static T FromJson<T>(string json)
+		{
+			T obj = JsonSerializer.Deserialize<T>(json, s_Options);
+			Engine.InitSerializedFields(obj);
+			return obj;
+		}
 		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), s_Options); }
 	}
 
