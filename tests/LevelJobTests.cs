@@ -101,7 +101,7 @@ public class LevelJobTests
 		Level.Start();
 		Health station = Game.Get<Health>("SpaceStation");
 		ParticleSystem smoke = Game.Get<ParticleSystem>("SpaceStation/SmokePlumeFX(Clone)");
-		station.UseHealFX(true);
+		station.UseHealFX(true); // Health's callers (repair station, weapons) are absent
 		Game.Frame();
 		Assert.False(smoke.emission.enabled);
 
@@ -186,7 +186,7 @@ public class LevelJobTests
 		Assert.Equal(1.1f, fighter.GetComponent<Weapon>().GetShotDamage(), 3);
 		Assert.False(fighter.GetComponent<Targeting>().enabled);
 
-		fighter.LaunchFinished(new Vector3(5.0f, -5.0f, 0.0f));
+		fighter.LaunchFinished(new Vector3(5.0f, -5.0f, 0.0f)); // as the absent launcher would
 		Assert.True(fighter.GetComponent<Targeting>().enabled);
 		Assert.Equal(new Vector3(5.0f, -5.0f, 0.0f), fighter.transform.position);
 		Assert.Equal(1, Game.Data.m_DailyQuests[1].m_Progress);
@@ -236,7 +236,7 @@ public class LevelJobTests
 	public void DialogueMovesTheCameraToThePingedObject()
 	{
 		Level.Start(1);
-		DialogManager.ShowDialog(5);
+		DialogManager.ShowDialog(5); // as the absent dialogue code would
 		Assert.True(DialogManager.IsDialogInProgress());
 		Game.Wait(1.2f);
 		Camera camera = Game.Get<Camera>("GameCamera/Main Camera");

@@ -52,7 +52,7 @@ public class LevelRuleTests
 		Assert.Equal(4, EnemyManager.GetEnemyWave());
 		Assert.Equal(6, Game.Find("Enemies").transform.childCount);
 
-		EnemyManager.SetPause(false);
+		EnemyManager.SetPause(false); // as the prologue's absent dialogue code would
 		Level.NextWave();
 		Assert.Equal(5, EnemyManager.GetEnemyWave());
 		Assert.Contains(Level.WaveText, new[] { "2 x Fighter", "1 x Bomber" });
