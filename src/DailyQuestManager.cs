@@ -28,38 +28,16 @@ public static class DailyQuestManager
 		return null;
 	}
 
-	public static int GetNumActiveQuests()
-	{
-		int num = 0;
-		foreach ( DailyQuestSaveData slot in GetSlots() )
-		{
-			if ( new DailyQuest( slot ).IsActive() )
-			{
-				num++;
-			}
-		}
-		return num;
-	}
+	public static int GetNumActiveQuests()			{ return CountQuests( q => q.IsActive() ); }
+	public static int GetNumCompleteQuests()			{ return CountQuests( q => q.IsComplete() ); }
+	public static int GetNumAvailableQuestSlots()	{ return CountQuests( q => q.IsBlank() ); }
 
-	public static int GetNumCompleteQuests()
+	private static int CountQuests( Predicate<DailyQuest> match )
 	{
 		int num = 0;
 		foreach ( DailyQuestSaveData slot in GetSlots() )
 		{
-			if ( new DailyQuest( slot ).IsComplete() )
-			{
-				num++;
-			}
-		}
-		return num;
-	}
-
-	public static int GetNumAvailableQuestSlots()
-	{
-		int num = 0;
-		foreach ( DailyQuestSaveData slot in GetSlots() )
-		{
-			if ( slot.m_Type == DailyQuestType.None )
+			if ( match( new DailyQuest( slot ) ) )
 			{
 				num++;
 			}
