@@ -57,8 +57,8 @@ public class UIBar : MonoBehaviour {
 
 				// Update to initial positions etc.
 				UpdateObjects(true);
-				// A newly created bar always starts hidden and shows on the next position change
-				// while the timer runs.
+				// A newly created bar always starts hidden and shows on the next frame while the
+				// timer runs, when its position is on the canvas.
 				m_BarUIObject.SetActive(false);
 			}
 		}
@@ -101,9 +101,9 @@ public class UIBar : MonoBehaviour {
 					screenPos = RectTransformUtility.WorldToScreenPoint(m_Camera, m_Anchor.position + m_Offset);
 					screenPos.x += m_UIOffset.x;
 					screenPos.y += m_UIOffset.y;
-					// Hit-test and reposition only when the screen position moved or a refresh is
-					// forced. The fill update below still runs every frame.
-					if (bForce || m_OldScreenPos.x != screenPos.x || m_OldScreenPos.y != screenPos.y) {
+					// Hit-test and reposition only when the bar is hidden, the screen position moved or
+					// a refresh is forced. The fill update below still runs every frame.
+					if (bForce || !m_BarUIObject.activeSelf || m_OldScreenPos.x != screenPos.x || m_OldScreenPos.y != screenPos.y) {
 						// Check whether the new position is within the rectangle
 						bool bActive = RectTransformUtility.RectangleContainsScreenPoint(m_CanvasRectTrans, screenPos, m_Camera);
 						if (bActive != m_BarUIObject.activeSelf) {
@@ -143,7 +143,7 @@ public class UIBar : MonoBehaviour {
 
 	protected RectTransform			m_RectTrans;		// Cached version
 	protected RectTransform			m_CanvasRectTrans;
-	protected Vector2				m_OldScreenPos;		// Used for optimsing the canvas rectangle hit test, only do if the screen pos has changed
+	protected Vector2				m_OldScreenPos;		// Used for optimsing the canvas rectangle hit test, only do if the screen pos has changed or the bar is hidden
 
 
 	// Inspector options

@@ -229,6 +229,12 @@ public class LevelJobTests
 		Assert.Null(Level.Bar(1200.0f, -24.0f));
 		fighter.transform.position = new Vector3(5.0f, -4.0f, 0.0f);
 		Game.Wait(1.0f);
+		fighter.GetComponent<Health>().ChangeHealth(-1.0f);
+		Game.Frame();
+		Assert.Equal(0.4f, Level.Bar(60.0f, -24.0f).fillAmount, 3);
+		Game.Wait(0.9f);
+		Assert.NotNull(Level.Bar(60.0f, -24.0f));
+		Game.Wait(0.2f);
 		Assert.Null(Level.Bar(60.0f, -24.0f));
 	}
 
