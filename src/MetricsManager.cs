@@ -152,9 +152,9 @@ public static class MetricsManager
 
 	public static void WeaponPurchaseEvent(StructureType struc, StationAbilityType ability)
 	{
-		// Station abilities share one structure type, so the ability name is reported instead,
-		// keeping each ability a separate weapon.
-		var weaponName = ((struc != StructureType.X_StationAbility) ? struc.ToString() : ability.ToString());
+		// When an ability is given its name is reported instead of the structure, keeping each
+		// ability a separate weapon.
+		var weaponName = ((ability == StationAbilityType.Unknown) ? struc.ToString() : ability.ToString());
 		var eventString = "WeaponBuy";
 		var paramsDictionary = new Dictionary<string, object>();
 		paramsDictionary.Add("weaponName", weaponName);

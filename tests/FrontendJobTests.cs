@@ -193,6 +193,7 @@ public class FrontendJobTests
 		Click(WEAPONS + "/NovaButton");
 		Spend(PURCHASE + "/BuyButton");
 		Assert.True(data.StationAbilityIsPurchased(StationAbilityType.Nova));
+		Assert.Equal(new object[] { "Shipyard", "Nova" }, Analytics.Sent.Where(e => e.Key == "WeaponBuy").Select(e => e.Value["weaponName"]));
 		Assert.Equal("450", Game.Text(BUCKS));
 		Assert.Equal("10", Game.Text(NAV + "/EngineeringBayBadge/Text"));
 		Click("EngineeringBayCanvas/BackButton");
