@@ -53,7 +53,6 @@ namespace UnityEngine
 			Engine.InitSerializedFields(obj);
 			return obj;
 		}
-		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), s_Options); }
 	}
 
 	public class WWWForm
@@ -109,14 +108,11 @@ namespace UnityEngine
 		internal bool m_Done;
 
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1.0f : 0.0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5.0f;
-		public bool orthographic = true;
 
 		/// <summary>The first active camera tagged MainCamera.</summary>
 		public static Camera main
@@ -227,16 +223,10 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public bool loop;
-
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class ParticleSystem : Component
@@ -250,9 +240,6 @@ namespace UnityEngine
 		}
 
 		public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 }
 
@@ -326,16 +313,7 @@ namespace UnityEngine.Events
 		readonly List<Action> m_Calls = new List<Action>();
 
 		public void AddListener(Action call) { m_Calls.Add(call); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public void Invoke() { foreach (Action call in m_Calls.ToList()) { call(); } }
-	}
-
-	public class UnityEvent<T0>
-	{
-		readonly List<Action<T0>> m_Calls = new List<Action<T0>>();
-
-		public void AddListener(Action<T0> call) { m_Calls.Add(call); }
-		public void Invoke(T0 arg) { foreach (Action<T0> call in m_Calls.ToList()) { call(arg); } }
 	}
 }
 
@@ -373,15 +351,6 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public class ToggleEvent : UnityEvent<bool> { }
-
-		bool m_IsOn;
-
-		public ToggleEvent onValueChanged = new ToggleEvent();
-		public bool isOn
-		{
-			get { return m_IsOn; }
-			set { if (m_IsOn != value) { m_IsOn = value; onValueChanged.Invoke(value); } }
-		}
+		public bool isOn;
 	}
 }

@@ -1,5 +1,5 @@
 // Stands in for the game's online server: GET /serverinfo and /sectordata answer from the JSON files
-// beside the program; POST /devicetoken records the posted token (in memory and devicetokens.txt).
+// beside the program; POST /devicetoken records the posted token (in memory, and printed).
 // Usage: dotnet run --project stubs/GameServer -- PORT
 using System;
 using System.Collections.Generic;
@@ -51,7 +51,6 @@ public static class GameServer
 			string form = new StreamReader(ctx.Request.InputStream).ReadToEnd();
 			string token = System.Web.HttpUtility.ParseQueryString(form)["token"];
 			lock (DeviceTokens) DeviceTokens.Add(token);
-			File.AppendAllText(Path.Combine(AppContext.BaseDirectory, "devicetokens.txt"), token + "\n");
 			Console.WriteLine("Device token: " + token);
 			body = "OK";
 		}
