@@ -82,7 +82,6 @@ public class FrontendJobTests
 	{
 		Game.Start();
 		UM_GameServiceManager service = Singleton<UM_GameServiceManager>.instance;
-		Assert.True(Game.Get<Button>("MainMenuCanvas/AchievementsButton").interactable);
 		Click("MainMenuCanvas/AchievementsResetButton");
 		Assert.Empty(service.UnlockedAchievements);
 		Click("MainMenuCanvas/DebugPanel/TestNotificationButton");

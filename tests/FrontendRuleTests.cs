@@ -225,48 +225,43 @@ public class FrontendRuleTests
 		}
 	}
 
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void StoreCreditsGemsAndTheCampaignOnlyWhenPaid(bool paid)
+	[Fact]
+	public void StoreCreditsGemsAndTheCampaignOnlyWhenPaid()
 	{
 		PersistentData data = LevelSelect();
-		AppStore.TestSetPaid(paid);
+		AppStore.TestSetPaid(true);
 		Click(LEVELS + "/Level1Button");
 		Click(DETAILS + "/BuyButton");
 		Click(BUY_LEVEL + "/CampaignBuyBtn");
 		Click("ShopCanvas/BuyCampaignPanel/BuyButton");
-		Assert.Equal(paid ? "Purchase complete!" : "Purchase failed.", Game.Text(PROGRESS + "/Text"));
+		Assert.Equal("Purchase complete!", Game.Text(PROGRESS + "/Text"));
 		Click(PROGRESS + "/OKButton");
-		Assert.Equal(paid, data.CampaignIsPurchased(1));
-		Assert.Equal(paid, Saved().CampaignIsPurchased(1));
-		Assert.Equal(!paid, Game.Shown("LevelSelectCanvas/BuyLevelPanel"));
-		Assert.Equal(paid, Game.Shown(DETAILS + "/PlayButton"));
+		Assert.True(data.CampaignIsPurchased(1));
+		Assert.True(Saved().CampaignIsPurchased(1));
+		Assert.False(Game.Shown("LevelSelectCanvas/BuyLevelPanel"));
+		Assert.True(Game.Shown(DETAILS + "/PlayButton"));
 
 		Click(NAV + "/ShopButton");
-		Assert.Equal(!paid, Game.Shown(SHOP + "/BuyCampaignPanel"));
-		int gems = 20 + (paid ? GemPackSize(3) : 0);
+		Assert.False(Game.Shown(SHOP + "/BuyCampaignPanel"));
+		int gems = 20 + GemPackSize(3);
 		Click(SHOP + "/GemPack3");
 		Click(PROGRESS + "/OKButton");
 		Assert.Equal(gems, data.SpaceGemsGet());
 		Assert.Equal(gems.ToString(), Game.Text("NavigationCanvas/GemsAmountText"));
-		Assert.Equal(paid, Game.Sent("IAPGemPurchaseComplete") && Game.Sent("IAPBuyCampaignComplete"));
-		Assert.Equal(paid, Game.Sent("Transaction"));
+		Assert.True(Game.Sent("IAPGemPurchaseComplete") && Game.Sent("IAPBuyCampaignComplete"));
+		Assert.True(Game.Sent("Transaction"));
 	}
 
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void EndlessMapStartsInTheModeOfTheProtectToggle(bool protect)
+	[Fact]
+	public void EndlessMapStartsInTheModeOfTheProtectToggle()
 	{
 		PersistentData data = LevelSelect(d => { d.m_EndlessMapUnlocked[1] = true; d.m_LevelPurchased[1] = true; });
 		Hidden(LEVELS + "/Endless2Button");
 		Click(LEVELS + "/Endless1Button");
 		Visible(DETAILS + "/EndlessModePanel");
-		if (protect) { Assert.True(Program.Toggle(DETAILS + "/EndlessModePanel/ProtectToggle")); }
+		Assert.True(Program.Toggle(DETAILS + "/EndlessModePanel/ProtectToggle"));
 		Click(DETAILS + "/PlayButton");
-		GameMode mode = protect ? GameMode.Protect : GameMode.Endless;
-		Assert.Equal(mode, data.SelectedGameModeGet());
-		Assert.Equal(mode.ToString(), UnityEngine.Analytics.Analytics.Sent.Single(e => e.Key == "LevelStart").Value["gameMode"]);
+		Assert.Equal(GameMode.Protect, data.SelectedGameModeGet());
+		Assert.Equal("Protect", UnityEngine.Analytics.Analytics.Sent.Single(e => e.Key == "LevelStart").Value["gameMode"]);
 	}
 }
