@@ -54,7 +54,7 @@ public class Miner : MonoBehaviour {
 						}
 						else {
 							// Drain the crystal store without taking the crystal, for latch key missions, so the object correctly depletes.
-							crystalStore.RemoveCrystal(0.0f);
+							crystalStore.RemoveCrystal(m_MiningSpeed * Time.deltaTime);
 						}
 
 						// Mining.

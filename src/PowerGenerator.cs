@@ -37,6 +37,11 @@ public class PowerGenerator : MonoBehaviour {
 		if (m_PowerCurrent > m_PowerMax) {
 			m_PowerCurrent = m_PowerMax;
 		}
+
+		// Keep the UI bar's level current without showing it.
+		if (m_UIBar) {
+			m_UIBar.SetBarCoefNoDisplay(m_PowerCurrent / m_PowerMax);
+		}
 	}
 
 	// Getters and setters.

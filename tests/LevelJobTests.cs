@@ -169,6 +169,14 @@ public class LevelJobTests
 		Assert.Equal(stored - 4.0f, miner.GetStoredCrystal(), 3);
 		miner.SelectClosestRefinery(Object.FindObjectsOfType<Refinery>());
 		Assert.Same(Game.Get<Refinery>("Refinery"), miner.GetClosestRefinery());
+
+		// During a dialogue the asteroid still depletes, but the miner keeps nothing.
+		DialogManager.ShowDialog(0); // as the absent dialogue code would
+		stored = miner.GetStoredCrystal();
+		float left = rock.m_Amount;
+		Game.Wait(1.0f);
+		Assert.Equal(stored, miner.GetStoredCrystal());
+		Assert.InRange(left - rock.m_Amount, 4.5f, 5.5f);
 	}
 
 	[Fact]
