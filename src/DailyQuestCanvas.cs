@@ -39,7 +39,7 @@ public class DailyQuestCanvas : MonoBehaviour
 		AnimationEventHandler animEvent = GetComponent<AnimationEventHandler>();
 		if (animEvent)
 		{
-			animEvent.RegisterForFinishedEvent(new System.Action(AnimFinished));
+			animEvent.RegisterForFinishedEvent(AnimFinished);
 		}
 
 		// Starts hidden; showing it later through OnEnable reads the quest data again.

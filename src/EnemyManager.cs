@@ -296,7 +296,7 @@ public class EnemyManager : MonoBehaviour
                 FXManager.SpawnWarpFX( Pos );
 
                 GameObject enemyObj = Instantiate( enemyPrefab, Pos,
-                                                    Quaternion.identity ) as GameObject;
+                                                    Quaternion.identity );
 
                 enemyObj.transform.SetParent( m_EnemyParent.transform );
 

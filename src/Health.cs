@@ -33,7 +33,7 @@ public class Health : MonoBehaviour {
 		m_currentHealth = m_initialUnmodifiedHealthMax = m_HealthMax;
 
 		// Create a UI bar.
-		m_UIBar = gameObject.AddComponent<UIBar>() as UIBar;
+		m_UIBar = gameObject.AddComponent<UIBar>();
 		if (m_UIBar) {
 			m_UIBar.SetAnchorObject(transform);
 			SetHealthBarStyle(UIBar.Type.Normal);

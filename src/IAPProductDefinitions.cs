@@ -35,8 +35,7 @@ public static class IAPProductDefinitions
 		if(bonusPercent > 0)
 		{
 			// The bonus rounds up, so 550 gems at 15% is 82.5, giving 83 extra and 633 in total.
-			float rawBonus = Mathf.CeilToInt(result * (bonusPercent * 0.01f));
-			result += (int)rawBonus;
+			result += Mathf.CeilToInt(result * (bonusPercent * 0.01f));
 		}
 
 		return result;
@@ -51,7 +50,7 @@ public static class IAPProductDefinitions
 		CommsManager.ServerInfoData serverInfoData = CommsManager.GetServerInfoData();
 		if(serverInfoData != null)
 		{
-			if((packIndex) > 0 && packIndex <= serverInfoData.saleBonus.Length)
+			if(packIndex > 0 && packIndex <= serverInfoData.saleBonus.Length)
 			{
 				if(serverInfoData.saleBonus[packIndex-1] >= 0 && serverInfoData.saleBonus[packIndex-1] <= 100)
 					return serverInfoData.saleBonus[packIndex-1];

@@ -19,7 +19,7 @@ public class PowerBattery : MonoBehaviour {
 
 	private void Awake() {
 		// Create a UI bar.
-		m_UIBar = gameObject.AddComponent<UIBar>() as UIBar;
+		m_UIBar = gameObject.AddComponent<UIBar>();
 		if (m_UIBar) {
 			m_UIBar.SetBarType(UIBar.Type.Normal);
 			m_UIBar.SetAnchorObject(transform);

@@ -15,7 +15,7 @@ public class PowerGenerator : MonoBehaviour {
 		m_PowerCurrent = m_PowerMax;
 
 		// Create a UI bar.
-		m_UIBar = gameObject.AddComponent<UIBar>() as UIBar;
+		m_UIBar = gameObject.AddComponent<UIBar>();
 		if (m_UIBar) {
 			m_UIBar.SetBarType(UIBar.Type.Normal);
 			m_UIBar.SetAnchorObject(transform);

@@ -50,7 +50,7 @@ public class ShopMainPanel : MonoBehaviour
 		if(packIndex >= 0 && packIndex < IAPProductDefinitions.SpaceGemGetNumPacks())
 		{
 			MetricsManager.ShopBuyGemsClickedEvent(packIndex);
-			ShopManager.StartIAPPurchaseFlow("SpaceGemsPack" + (packIndex+1), new ShopManager.OnShopIAPPurchaseFlowFinished(OnShopIAPPurchaseFlowFinished));
+			ShopManager.StartIAPPurchaseFlow("SpaceGemsPack" + (packIndex+1), OnShopIAPPurchaseFlowFinished);
 		}
 		else
 		{
@@ -83,7 +83,7 @@ public class ShopMainPanel : MonoBehaviour
 	public void ClickedBuyCampaignButton()
 	{
 		MetricsManager.ShopBuyCampaignClickedEvent(1);
-		ShopManager.StartBuyCampaignFlow(new ShopManager.OnShopCampaignPurchaseFlowFinished(OnShopCampaignPurchaseFlowFinished));
+		ShopManager.StartBuyCampaignFlow(OnShopCampaignPurchaseFlowFinished);
     }
 	
 	
@@ -104,7 +104,7 @@ public class ShopMainPanel : MonoBehaviour
 		if(m_BuyCampaignPanel)
 		{
             // The campaign offer is hidden once campaign 1 has been bought.
-            m_BuyCampaignPanel.transform.gameObject.SetActive(thePersistentData.CampaignIsPurchased(1) == false);
+            m_BuyCampaignPanel.SetActive(thePersistentData.CampaignIsPurchased(1) == false);
 		}
 		
 		for(int i = 0 ; i < IAPProductDefinitions.SpaceGemGetNumPacks() ; i++)
