@@ -45,15 +45,15 @@ public static class CameraMoveData
 	/// </summary>
 	private static CameraMove[] m_CampaignCameraMoves =
 	{
-		new CameraMove( 1, 0, 2, new Vector3(0.0f,0.0f,0.0f), 0.4f ),
+		new CameraMove( 1, 0, 2, Vector3.zero, 0.4f ),
 		new CameraMove( 1, 0, 3, "AsteroidObjective", 0.5f ),
 		new CameraMove( 1, 0, 4, "RailgunTurretObjective", 0.5f ),
-		new CameraMove( 1, 0, 6, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 0, 6, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 1, 5, "MinerObjective", 0.4f ),
-		new CameraMove( 1, 1, 14, new Vector3(0.0f,0.0f,0.0f), 0.9f ),
+		new CameraMove( 1, 1, 14, Vector3.zero, 0.9f ),
 		new CameraMove( 1, 1, 21, "MinerObjective", 0.4f ),
-		new CameraMove( 1, 1, 33, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 1, 33, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 2, 2, "AsteroidObjective", 0.5f ),
 		new CameraMove( 1, 2, 4, "LaserTurretObjective2", 0.8f ),
@@ -71,26 +71,26 @@ public static class CameraMoveData
 		
 		new CameraMove( 1, 7, 3, "InterceptorTurretObjective1", 0.4f ),
 		new CameraMove( 1, 7, 4, "InterceptorTurretObjective2", 0.4f ),
-		new CameraMove( 1, 7, 5, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 7, 5, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 8, 3, "FriendlyOutpostObjective", 0.5f ),
-		new CameraMove( 1, 8, 4, new Vector3(0.0f,0.0f,0.0f), 0.9f ),
+		new CameraMove( 1, 8, 4, Vector3.zero, 0.9f ),
 		
 		new CameraMove( 1, 9, 2, "EnemyStationObjective", 0.5f ),
 		new CameraMove( 1, 9, 4, "PowerGeneratorObjective1", 0.8f ),
 		
 		new CameraMove( 1, 10, 2, "RefineryObjective", 0.8f ),
-		new CameraMove( 1, 10, 3, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 10, 3, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 11, 2, "BeamTurretObjective", 0.4f ),
-		new CameraMove( 1, 11, 4, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 11, 4, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 13, 2, "AsteroidObjective", 1.2f ),
 		new CameraMove( 1, 13, 4, "EnemyStationObjective", 1.3f ),
-		new CameraMove( 1, 13, 5, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 13, 5, Vector3.zero, 1.0f ),
 		
 		new CameraMove( 1, 14, 5, "RailgunTurretObjective", 0.8f ),
-		new CameraMove( 1, 14, 7, new Vector3(0.0f,0.0f,0.0f), 1.0f ),
+		new CameraMove( 1, 14, 7, Vector3.zero, 1.0f ),
 	};
 
 	/// <summary>

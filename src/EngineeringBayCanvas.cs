@@ -401,13 +401,13 @@ public class EngineeringBayCanvas : MonoBehaviour
 
 				// The prefab name is built from the button index, for example index 3 gives
 				// "FEWeapons/weapon3". The Resources folder must keep that naming.
-				GameObject newWeaponFE = Instantiate( Resources.Load( "FEWeapons/weapon" + m_SelectedWeaponIndex ), m_PurchaseWeapon.transform.position, Quaternion.Euler( 0f, 0f, 0f ) ) as GameObject;
+				GameObject newWeaponFE = Instantiate( Resources.Load( "FEWeapons/weapon" + m_SelectedWeaponIndex ), m_PurchaseWeapon.transform.position, Quaternion.identity ) as GameObject;
 				if ( newWeaponFE != null )
 				{
 					// Parented after spawning at the anchor's world position, then scaled back to
 					// 1 so it is not shrunk or stretched.
 					newWeaponFE.transform.parent		= m_PurchaseWeapon.transform;
-					newWeaponFE.transform.localScale	= new Vector3( 1f, 1f, 1f );
+					newWeaponFE.transform.localScale	= Vector3.one;
 				}
 			}
 		}
@@ -456,11 +456,11 @@ public class EngineeringBayCanvas : MonoBehaviour
 					Destroy(child.gameObject);
 				}
 
-				GameObject newWeaponFE = Instantiate( Resources.Load( "FEWeapons/weapon" + m_SelectedWeaponIndex ), m_UpgradeWeapon.transform.position, Quaternion.Euler( 0f, 0f, 0f ) ) as GameObject;
+				GameObject newWeaponFE = Instantiate( Resources.Load( "FEWeapons/weapon" + m_SelectedWeaponIndex ), m_UpgradeWeapon.transform.position, Quaternion.identity ) as GameObject;
 				if ( newWeaponFE != null )
 				{
 					newWeaponFE.transform.parent		= m_UpgradeWeapon.transform;
-					newWeaponFE.transform.localScale	= new Vector3( 1f, 1f, 1f );
+					newWeaponFE.transform.localScale	= Vector3.one;
 				}
 			}
 

@@ -193,8 +193,8 @@ public class LevelSelectCanvas : MonoBehaviour {
 		pd.SelectedLevelSet (level);
 
 		//Kinda hacky way to make sure anytime proto campaign is reset
-		if(level == 0) {
-			LevelDefinitionManager.SetLevel(CampaignData.PROLOGUE_CAMPAIGN, 0, GameMode.Campaign);
+		if(level == CampaignData.PROLOGUE_LEVEL) {
+			LevelDefinitionManager.SetLevel(CampaignData.PROLOGUE_CAMPAIGN, CampaignData.PROLOGUE_LEVEL, GameMode.Campaign);
 			LoadGameLevel();
 		}
 

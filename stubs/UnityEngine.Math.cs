@@ -53,19 +53,6 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0.0f, 0.0f, 0.0f, 1.0f); } }
 
-		/// <summary>Z, then X, then Y, in degrees, as Unity applies them.</summary>
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			Quaternion qx = Axis(1, 0, 0, x), qy = Axis(0, 1, 0, y), qz = Axis(0, 0, 1, z);
-			return qy * qx * qz;
-		}
-
-		static Quaternion Axis(float ax, float ay, float az, float degrees)
-		{
-			float h = degrees * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin(h);
-			return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
-		}
-
 		/// <summary>The rotation whose forward (z) axis is forward and whose up (y) axis lies toward upwards.</summary>
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
@@ -88,14 +75,6 @@ namespace UnityEngine
 			}
 			float s2 = (float)Math.Sqrt(1.0f + f.z - r.x - u.y) * 2.0f;
 			return new Quaternion((f.x + r.z) / s2, (f.y + u.z) / s2, 0.25f * s2, (r.y - u.x) / s2);
-		}
-
-		public static Quaternion operator *(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
 	}
 
