@@ -18,8 +18,7 @@ public class DailyQuest
     {
         // The quest type value indexes the target table, so that table needs one entry per type in
         // enum order.
-        int returnValue = GlobalDefines.DAILY_QUEST_TARGET[(int)m_Data.m_Type];
-        return returnValue;
+        return GlobalDefines.DAILY_QUEST_TARGET[(int)m_Data.m_Type];
     }
 	
 	public int GetProgress()

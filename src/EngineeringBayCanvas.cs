@@ -165,13 +165,13 @@ public class EngineeringBayCanvas : MonoBehaviour
 		// Copies only the anchored position and size, so the marker lines up only when it shares a
 		// parent or anchoring setup with the buttons.
 		Vector2 pos		= toObj.GetComponent<RectTransform>().anchoredPosition;
-		Vector2 scale	= toObj.GetComponent<RectTransform>().sizeDelta;
+		Vector2 size	= toObj.GetComponent<RectTransform>().sizeDelta;
 
 		if ( m_ActiveMarker )
 		{
 			m_ActiveMarker.SetActive( true );
-			m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition	= new Vector2( pos.x, pos.y );
-			m_ActiveMarker.GetComponent<RectTransform>().sizeDelta			= new Vector2( scale.x, scale.y );
+			m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition	= pos;
+			m_ActiveMarker.GetComponent<RectTransform>().sizeDelta			= size;
 		}
 	}
 

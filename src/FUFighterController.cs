@@ -96,9 +96,7 @@ public class FUFighterController : FriendlyUnitController
             {
                 Utils.MultiComponentSetEnabled(m_Targetings, false);
                 m_IsTargetable = false;
-            } else if (m_State != State.Returning &&
-                m_State != State.Launching &&
-                m_State == State.Active) 
+            } else if (m_State == State.Active) 
             {
                 Utils.MultiComponentSetEnabled(m_Targetings, true);
                 m_IsTargetable = true;

@@ -122,11 +122,11 @@ public class FrontendManager : MonoBehaviour
 	{
 		if (result.error != null)
 		{
-			UnityEngine.Debug.Log("Comms Error: " + result.error);
+			Debug.Log("Comms Error: " + result.error);
 		}
 		else
 		{
-			UnityEngine.Debug.Log("Comms Response: " + result.text);
+			Debug.Log("Comms Response: " + result.text);
 		}
 	}
 

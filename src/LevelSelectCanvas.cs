@@ -123,7 +123,7 @@ public class LevelSelectCanvas : MonoBehaviour {
 		// Only the anchored position is copied. The marker's size and anchors stay as set in the
 		// scene.
 		Vector2 p = toObj.GetComponent<RectTransform>().anchoredPosition;
-		m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition = new Vector2(p.x, p.y);
+		m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition = p;
 	}
 
 	public void ClickedLevelStartBtn() {
@@ -138,7 +138,7 @@ public class LevelSelectCanvas : MonoBehaviour {
 			// A locked endless map, or a missing toggle, means the click starts nothing.
 			if(pd.EndlessMapIsUnlocked(level)) {
 				if(m_ProtectButton) {
-					mode = (m_ProtectButton.GetComponent<Toggle>().isOn) ? (GameMode.Protect) : (GameMode.Endless);
+					mode = m_ProtectButton.GetComponent<Toggle>().isOn ? GameMode.Protect : GameMode.Endless;
 					pd.SelectedGameModeSet (mode);
 
 					//Start new endless game
@@ -376,7 +376,7 @@ public class LevelSelectCanvas : MonoBehaviour {
 		for(int b=0;b<(int)Difficulty.NumDifficulties;b++) {
 			// Same unlock rule as ClickedDifficultyLevelButton: 0 and 1 are open, and b needs b-1
 			// complete.
-			bool bDifficultyUnlocked = (b <= 1) || (pd.CampaignDifficultyIsComplete(campaign, b == 0 ? b : b-1));
+			bool bDifficultyUnlocked = (b <= 1) || (pd.CampaignDifficultyIsComplete(campaign, b-1));
 
 			if(m_DifficultyButton[b] != null) {
 				GameObject selectedObj = m_DifficultyButton[b].transform.Find("selected").gameObject;

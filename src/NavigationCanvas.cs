@@ -91,7 +91,7 @@ public class NavigationCanvas : MonoBehaviour
         Vector2 targetPos = toObj.GetComponent<RectTransform>().anchoredPosition;
         // Copies only the anchored position, so the marker lines up with the tab only while both
         // share the same parent and anchor setup.
-        m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition = new Vector2(targetPos.x, targetPos.y);
+        m_ActiveMarker.GetComponent<RectTransform>().anchoredPosition = targetPos;
     }
 
     //---------------------------------------
