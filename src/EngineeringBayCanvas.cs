@@ -368,7 +368,7 @@ public class EngineeringBayCanvas : MonoBehaviour
 			{
 				if ( selStructure != StructureType.Unknown )
 				{
-					text.text = TextDataManager.GetStructureDestriptionText( selStructure );
+					text.text = TextDataManager.GetStructureDescriptionText( selStructure );
 				}
 				else if ( selAbility != StationAbilityType.Unknown )
 				{
@@ -440,7 +440,7 @@ public class EngineeringBayCanvas : MonoBehaviour
 			{
 				if ( selStructure != StructureType.Unknown )
 				{
-					text.text = TextDataManager.GetStructureDestriptionText( selStructure );
+					text.text = TextDataManager.GetStructureDescriptionText( selStructure );
 				}
 				else if ( selAbility != StationAbilityType.Unknown )
 				{

@@ -236,17 +236,17 @@ public class LevelSelectCanvas : MonoBehaviour {
 				// This ends as the last level of the unbroken unlocked run from PROLOGUE_LEVEL. If
 				// levels up to 4 are unlocked and 5 is locked, it ends as 4. If the first level is
 				// locked, it stays 0.
-				int firstUnlockedLevelIndex = 0;
+				int lastUnlockedLevelIndex = 0;
 				for(int i=CampaignData.PROLOGUE_LEVEL;i<=CampaignData.LAST_LEVEL;i++) {
 					bool bIsLevelAvailable = pd.CampaignLevelIsUnlocked(campaign, difficulty, i);
 					if(bIsLevelAvailable) {
-						firstUnlockedLevelIndex = i;
+						lastUnlockedLevelIndex = i;
 					}
 					else {
 						break;
 					}
 				}
-				pd.SelectedLevelSet(firstUnlockedLevelIndex);
+				pd.SelectedLevelSet(lastUnlockedLevelIndex);
 			}
 
 			SetControlsToData ();

@@ -43,9 +43,9 @@ public class Miner : MonoBehaviour {
 						if (!DialogManager.IsDialogInProgress()) {
 							m_PowerBattery.RemovePower(powerNeeded);
 
-							float amountLevel = m_MiningSpeed * Time.deltaTime;
+							float amountRequested = m_MiningSpeed * Time.deltaTime;
 							// The amount actually returned is stored, not the amount requested.
-							float amountGot = crystalStore.RemoveCrystal(amountLevel);
+							float amountGot = crystalStore.RemoveCrystal(amountRequested);
 							m_StoredCrystal += amountGot;
 							// Overshoot is discarded, e.g. 49 stored plus 2 mined keeps 50.
 							if (m_StoredCrystal >= m_StorageSize) {

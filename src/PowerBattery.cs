@@ -79,10 +79,10 @@ public class PowerBattery : MonoBehaviour {
 				// Get any available power.
 				if (m_RechargeGen != null) {
 					// Restrict by max power level.
-					float powerLevel = m_RechargeGen.RemovePower(amountToGet);
+					float powerGot = m_RechargeGen.RemovePower(amountToGet);
 
 					// Add the power.
-					m_Power += powerLevel;
+					m_Power += powerGot;
 					if (m_Power > m_Capacity) {
 						m_Power = m_Capacity;
 					}

@@ -47,7 +47,7 @@ public static class TextDataManager
 		return GetText( "StructureName_" + type );
 	}
 
-	public static string GetStructureDestriptionText( StructureType type )
+	public static string GetStructureDescriptionText( StructureType type )
 	{
 		return GetText( "StructureDesc_" + type );
 	}
